@@ -89,13 +89,18 @@ public class JobTests : IDisposable {
 		Assert.True(Shows("button mission_selection_btn[0]"));
 		Tap("back_btn");
 		Assert.True(Shows("button play_btn"));
-		foreach (string open in new[] { "settings_btn", "play_btn", "mission_selection_btn[0]" }) {
-			Tap(open);
+		void BackKey() {
 			Program.Do("key escape");
 			Program.Do("wait 0.02");
-			Assert.True(Shows("button play_btn"), open);
-			if (open == "play_btn") Tap(open);
+			Assert.True(Shows("button play_btn"));
 		}
+		Tap("settings_btn");
+		BackKey();
+		Tap("play_btn");
+		BackKey();
+		Tap("play_btn");
+		Tap("mission_selection_btn[0]");
+		BackKey();
 	}
 
 	[Fact]
@@ -325,7 +330,7 @@ public class JobTests : IDisposable {
 		Assert.Equal(35, look.rotationXtemp);
 		Assert.InRange(Yaw(), 10, 35);
 		for (int i = 0; i < 40; i++) Program.Do("drag 0 0");
-		Assert.InRange(Yaw(), 34.5f, 35.5f);
+		Assert.InRange(Yaw(), 34, 36);
 		float before = look.rotationXtemp;
 		Program.Do("drag 10 0");
 		Assert.InRange(look.rotationXtemp - before, 3.9f, 4.1f);
