@@ -18,9 +18,9 @@ namespace UnityEngine {
 		public static bool quit;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Component> fresh = new List<Component>();
+		/// <summary>Invokes and coroutine steps, each due at a time of the game.</summary>
 		internal static readonly List<(float due, Action act)> invokes = new List<(float, Action)>();
 		internal static readonly List<(float due, Action act)> destroys = new List<(float, Action)>();
-		static readonly List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
 		static int load = -1, load_delay;
 		static AsyncOperation loading;
 
@@ -35,17 +35,13 @@ namespace UnityEngine {
 			born.ForEach(c => Call(c, "Start"));
 			foreach (var message in new[] { "Update", "FixedUpdate", "OnGUI" }) {
 				foreach (var c in objects.Where(o => o.activeSelf).SelectMany(o => o.components).Except(fresh).ToList()) {
-					GUI.matrix = Matrix4x4.identity;
+					if (message == "OnGUI") GUI.matrix = Matrix4x4.identity;
 					Call(c, message);
 				}
 			}
 			tap = drag = null;
 			key = null;
 			RunDue(invokes);
-			foreach (var r in routines.Where(r => r.due <= Time.time + 0.0001f).ToList()) {
-				routines.Remove(r);
-				if (r.owner.gameObject) Resume(r.owner, r.routine);
-			}
 			RunDue(destroys);
 			if (load >= 0 && load_delay-- == 0) LoadNow();
 		}
@@ -58,7 +54,9 @@ namespace UnityEngine {
 		}
 
 		internal static void Resume(MonoBehaviour owner, IEnumerator routine) {
-			if (routine.MoveNext()) routines.Add((owner, routine, Time.time + (routine.Current is WaitForSeconds w ? w.seconds : 0)));
+			if (routine.MoveNext()) invokes.Add((Time.time + (routine.Current is WaitForSeconds w ? w.seconds : 0), () => {
+				if (owner.gameObject) Resume(owner, routine);
+			}));
 		}
 
 		/// <summary>Calls a message by name, private ones too; false where the component has no such method.</summary>
@@ -82,7 +80,6 @@ namespace UnityEngine {
 			fresh.Clear();
 			invokes.Clear();
 			destroys.Clear();
-			routines.Clear();
 			Print("load scene " + scenes[load].name);
 			scenes[load].build();
 			Application.loadedLevel = load;
