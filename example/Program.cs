@@ -75,7 +75,7 @@ public static class Program {
 		m.mission_selection_btn = new GUIStyle[3];
 		m.mission_selection_btnR = new Rect[3];
 		m.level_btnR = new Rect[11];
-		m.adv_obj = new GameObject("adv_obj");
+		m.adv_obj = new GameObject("adv_obj") { tag = "adv_obj" };
 		Blank(m);
 		Blank(menu.AddComponent<store>());
 		new GameObject("ads_obj") { tag = "ads_obj" }.AddComponent<ads>();

@@ -140,6 +140,9 @@ public class main_menu : MonoBehaviour {
 			 else  if(is_level_selection ){
 			
 				is_level_selection = false;
+				if(adv_obj!=null){
+				 adv_obj.SetActive(true);
+				}
 			}else if(is_mission_selection){
 					is_mission_selection = false;
 					if(adv_obj!=null){
@@ -442,7 +445,7 @@ public class main_menu : MonoBehaviour {
 			if(!PlayerPrefs.HasKey("shield_"+i.ToString())){
 			PlayerPrefs.SetInt("shield_"+i.ToString(),0);							
 			}
-			shield_count_array[i] = 1;
+			shield_count_array[i] = PlayerPrefs.GetInt("shield_"+i.ToString());
 		}
 	}
 	

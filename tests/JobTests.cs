@@ -93,6 +93,7 @@ public class JobTests : IDisposable {
 			Program.Do("key escape");
 			Program.Do("wait 0.02");
 			Assert.True(Shows("button play_btn"));
+			Assert.NotNull(GameObject.FindGameObjectWithTag("adv_obj"));
 		}
 		Tap("settings_btn");
 		BackKey();
