@@ -75,9 +75,9 @@ public class InGameGUI : MonoBehaviour {
 	
 	GameObject ads_obj;
 	// GUI Styles
-	[HeaderAttribute("*************")]
-	[HeaderAttribute("*************")]
-	[HeaderAttribute("InGame_Main")]
+	[Header("*************")]
+	[Header("*************")]
+	[Header("InGame_Main")]
 	public GUIStyle pause_btn;	
 	public Rect		pause_btnR;
 	public Texture2D health_label_tray;
@@ -96,9 +96,9 @@ public class InGameGUI : MonoBehaviour {
 	public Rect 	medic_pack_btnR;
 	public Rect 	medic_pack_lebelR;
 	
-	[HeaderAttribute("Pause_Screen")]
-	[HeaderAttribute("*************")]
-	[HeaderAttribute("*************")]
+	[Header("Pause_Screen")]
+	[Header("*************")]
+	[Header("*************")]
 	public Texture2D black_trans_bg;
 	public Texture2D pause_bg;
 	public Rect		pause_bgR;
@@ -111,9 +111,9 @@ public class InGameGUI : MonoBehaviour {
 	public Texture2D pause_text;
 	public Rect 	pause_textR;
 	
-	[HeaderAttribute("*************")]
-	[HeaderAttribute("*************")]
-	[HeaderAttribute("Game_End_Win")]
+	[Header("*************")]
+	[Header("*************")]
+	[Header("Game_End_Win")]
 	public Texture2D game_won_bg;
 	public Rect		game_won_bgR;
 	public Texture2D game_lost_bg;
@@ -126,18 +126,18 @@ public class InGameGUI : MonoBehaviour {
 	public Texture2D red_crosshair_tex;
 	public Rect 	crosshairR;
 	
-	[HeaderAttribute("*************")]
-	[HeaderAttribute("Failure_Prompt")]
-	[HeaderAttribute("*************")]
+	[Header("*************")]
+	[Header("Failure_Prompt")]
+	[Header("*************")]
 	public GUIStyle buy_btn;
 	public Rect		buy_btnR;
 	public Rect 	failure_restart_btnR;
 	public Rect 	failure_home_btnR;
 	public Rect 	failure_text_labelR;
 	public Texture2D game_end_trans_bg;
-	[HeaderAttribute("*************")]
-	[HeaderAttribute("*************")]
-	[HeaderAttribute("Rate_Us")]
+	[Header("*************")]
+	[Header("*************")]
+	[Header("Rate_Us")]
 	public Texture2D transparent_black;
 	public Texture2D rate_us_bg;
 	public Rect		rate_us_bgR;

@@ -6,7 +6,7 @@ public class main_menu : MonoBehaviour {
 	
 	static public int shield_value;
 	
-	[HeaderAttribute("Main_Menu_Screen")]
+	[Header("Main_Menu_Screen")]
 	public Texture2D main_menu_bg;
 	public Texture2D title;
 	public Rect     title_R;
@@ -30,9 +30,9 @@ public class main_menu : MonoBehaviour {
 	float native_width = 1280;
 	float native_height = 800;
 	
-	[HeaderAttribute("Level_selection")]
-	[HeaderAttribute("*************")]
-	[HeaderAttribute("*************")]
+	[Header("Level_selection")]
+	[Header("*************")]
+	[Header("*************")]
 	public Texture2D level_selection_bg;
 	public Texture2D level_selection_title;
 	public Rect 	level_selection_titleR;
@@ -48,9 +48,9 @@ public class main_menu : MonoBehaviour {
 	
 	bool is_mission_selection = false;
 	
-	[HeaderAttribute("*************")]
-	[HeaderAttribute("*************")]
-	[HeaderAttribute("Mission_Selection")]
+	[Header("*************")]
+	[Header("*************")]
+	[Header("Mission_Selection")]
 	public GUIStyle[] mission_selection_btn;
 	public Rect[] mission_selection_btnR;
 	public GUIStyle missionb_selection_locked_btn;
@@ -60,9 +60,9 @@ public class main_menu : MonoBehaviour {
 	public GUIStyle back_btn;
 	public Rect 	back_btnR;
 	
-	[HeaderAttribute("*************")]
-	[HeaderAttribute("Settings_Selection")]
-	[HeaderAttribute("*************")]
+	[Header("*************")]
+	[Header("Settings_Selection")]
+	[Header("*************")]
 	public Texture2D settings_bg;
 	public Rect settings_bgR;
 	

@@ -7,7 +7,7 @@ public class store : MonoBehaviour {
 	public int medic_pack_price = 100;
 	public int air_strike_price = 250;
 	
-	[HeaderAttribute("Store")]
+	[Header("Store")]
 	public Texture2D store_bg;
 	public Rect 	coins_labelR;
 	public GUIStyle medic_pack_buy_btn;
