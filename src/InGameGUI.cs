@@ -15,7 +15,7 @@ public class InGameGUI : MonoBehaviour {
 	public GameObject rocket_launcher_obj;
 	public int total_level_rockets;
 	int soldier_killed;
-	int infantry_units_killed;
+	int humvee_destroyed;
 	int heli_destroyed;
 	int total_coins;
 	int player_health;
@@ -377,9 +377,9 @@ public class InGameGUI : MonoBehaviour {
 		
 			
 			soldier_killed = GameManager.soldier_killed;
-			infantry_units_killed = GameManager.humvee_destroyed;
+			humvee_destroyed = GameManager.humvee_destroyed;
 			heli_destroyed = GameManager.heli_destroyed;
-			total_coins = (soldier_killed * 2) + (infantry_units_killed * 5) + (heli_destroyed * 10);
+			total_coins = (soldier_killed * 2) + (humvee_destroyed * 5) + (heli_destroyed * 10);
 		if(game_status)
 		{
 			
