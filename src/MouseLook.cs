@@ -64,7 +64,7 @@ public class MouseLook : MonoBehaviour {
 		maximumX= 360f;
 		minimumY= -10f;
 		maximumY= 30f;
-		gui_script = GameObject.FindGameObjectWithTag("ingamegui").GetComponent<InGameGUI>() as InGameGUI;
+		gui_script = GameObject.FindGameObjectWithTag("ingamegui").GetComponent<InGameGUI>();
 		
     }
 
@@ -76,7 +76,7 @@ public class MouseLook : MonoBehaviour {
 		if (!is_flag_ignore_limit) {
 			// Turns at 300 degrees per second. MoveTowards lands exactly on the target, so the
 			// equality check below does end the swing.
-			rotationXtemp = Mathf.MoveTowards(rotationXtemp, start_x_rot_value, (300f)*Time.deltaTime);
+			rotationXtemp = Mathf.MoveTowards(rotationXtemp, start_x_rot_value, 300f*Time.deltaTime);
 			// Each step closes a third of the gap to the target, so a time scale of 0 freezes the
 			// view.
 			rotationX += (rotationXtemp - rotationX)/3f*Time.timeScale;
@@ -112,8 +112,8 @@ public class MouseLook : MonoBehaviour {
 				    // (0.18 at 0.1). Each step takes a hundredth of the gap.
 				    noisedeltaX += ((Mathf.Cos(Time.time)*Random.Range(-10,10)/5f*noiseX) - noisedeltaX)/100f*Time.timeScale;
 				    noisedeltaY += ((Mathf.Sin(Time.time)*Random.Range(-10,10)/5f*noiseY) - noisedeltaY)/100f*Time.timeScale;
-					rotationXtemp += Input.GetTouch(0).deltaPosition.x * sensitivityX*1+noisedeltaX;
-					rotationYtemp += Input.GetTouch(0).deltaPosition.y * sensitivityY*1+noisedeltaY;
+					rotationXtemp += Input.GetTouch(0).deltaPosition.x * sensitivityX+noisedeltaX;
+					rotationYtemp += Input.GetTouch(0).deltaPosition.y * sensitivityY+noisedeltaY;
 				
 					rotationX += (rotationXtemp - rotationX)/3f*Time.timeScale;
 					rotationY += (rotationYtemp - rotationY)/3f*Time.timeScale;

@@ -426,10 +426,7 @@ public class main_menu : MonoBehaviour {
 	
 	IEnumerator load_level(){
 		
-		AsyncOperation async		;
-			async = Application.LoadLevelAsync ("1");
-			
-			yield return async; 
+		yield return Application.LoadLevelAsync ("1");
 		}
 	
 	int levels_unlocked;
