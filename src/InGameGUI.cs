@@ -36,7 +36,7 @@ public class InGameGUI : MonoBehaviour {
 	void Awake(){
 		Mode = 0;
 		player_health = 100;
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Screen.orientation = ScreenOrientation.Landscape;		
 	}
 	GameObject gui_buttons;
@@ -170,7 +170,7 @@ public class InGameGUI : MonoBehaviour {
 		float rx = Screen.width / native_width;
   		float ry = Screen.height / native_height; 
 		
-		GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.identity, new Vector3(rx, ry, 1));	
+		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(rx, ry, 1));	
 		
 		
 		switch (Mode) {

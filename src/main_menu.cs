@@ -80,7 +80,7 @@ public class main_menu : MonoBehaviour {
 	public static string rate_us_string = "https://store.example/apps/details?id=com.example.game";
 	
 	void Awake(){
-				Screen.sleepTimeout = -1; 
+				Screen.sleepTimeout = SleepTimeout.NeverSleep; 
 		Screen.orientation = ScreenOrientation.Landscape;	
 		shield_value = 0;
 		shield_selected = -1;

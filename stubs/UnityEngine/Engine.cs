@@ -123,6 +123,10 @@ namespace UnityEngine {
 		public static ScreenOrientation orientation;
 	}
 
+	public static class SleepTimeout {
+		public const int NeverSleep = -1;
+	}
+
 	public static class Input {
 		public static bool GetKeyUp(KeyCode key) => Engine.key == key;
 		public static Touch[] touches => Engine.drag is Vector2 d ? new[] { new Touch { phase = TouchPhase.Moved, deltaPosition = d } } : new Touch[0];
